@@ -74,10 +74,9 @@ lookup_columns +=";ZNVARTBM.LOGON_ID";lookup_columns +=";ZNVARTBM.VART_CODE";loo
 					_XEventArgs.Data["LOOKUP_DATA"] = _UID02210DV.ZZLookup;
 					_XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "VART_CODE";
 					_UID02210DV.ZZPanels["UID02210D", "lookup"] = _UID02210DV.ZZLookup;
-					// With no column option the search uses VART_CODE, but the panel stores the
-					// lookup text rather than a column name, so a later ACTIVETAB restores that
-					// text into ZZWebOption.
-					_UID02210DV.ZZPanels["UID02210D", "column"] = _UID02210DV.ZZLookup;
+					// With no column option the search uses VART_CODE; the panel keeps the empty
+					// column choice, so a later ACTIVETAB restores it into ZZWebOption.
+					_UID02210DV.ZZPanels["UID02210D", "column"] = _UID02210DV.ZZWebOption;
 				}
 			} else if (cDefined_Code == "PICKUP") {
 				// ZZEventOpts is expected in the PK_DATA layout: Base64 "NAME=value" pairs joined
