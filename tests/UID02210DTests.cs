@@ -13,6 +13,8 @@ using Xunit;
 /// </summary>
 public class UID02210DTests
 {
+	private const string SEEDED = "u1C1redColour0 u1C2bigSize1 u2A0redColour0";
+
 	public class Host : MarshalByRefObject
 	{
 		public string Get (string cQuery)
@@ -110,5 +112,59 @@ public class UID02210DTests
 		Assert.Equal ("C2", Value (page, "ZZLookup"));
 		Assert.Contains ("<option value=\"\" selected>", page);
 		Assert.Equal ("Size", Value (page, "VART_NAME01"));
+	}
+
+	[Fact]
+	public void DefaultGivesAnEmptyRecordForTheLogon ()
+	{
+		string page = Page ("ZZEventArgs", "DEFAULT", "LOGON_ID", "u1", "VART_CODE", "C1", "VART_NAME01", "Colour");
+		Assert.Equal ("u1", Value (page, "LOGON_ID"));
+		Assert.Equal ("", Value (page, "VART_CODE") + Value (page, "VART_NAME01"));
+	}
+
+	[Fact]
+	public void AddNewStoresAndShowsTheRecord ()
+	{
+		string page = Page ("ZZEventArgs", "ADDNEW", "LOGON_ID", "u1", "VART_CODE", "C3", "VART_VALUE", "new", "VART_NAME01", "Shape", "ACTIVE_BIT", "1");
+		Assert.Equal ("Shape", Value (page, "VART_NAME01"));
+		Assert.Equal (SEEDED + " u1C3newShape1", Rows ());
+	}
+
+	[Fact]
+	public void UpdateStoresValueNameAndBit ()
+	{
+		string page = Page ("ZZEventArgs", "UPDATE", "LOGON_ID", "u1", "VART_CODE", "C2", "VART_VALUE", "small", "VART_NAME01", "Width");
+		Assert.Equal ("Width", Value (page, "VART_NAME01"));
+		Assert.Equal ("u1C1redColour0 u1C2smallWidth0 u2A0redColour0", Rows ());
+	}
+
+	[Fact]
+	public void DeleteRemovesTheRecordAndShowsTheNext ()
+	{
+		string page = Page ("ZZEventArgs", "DELETE", "LOGON_ID", "u1", "VART_CODE", "C1");
+		Assert.Equal ("C2", Value (page, "VART_CODE"));
+		Assert.Equal ("u1C2bigSize1 u2A0redColour0", Rows ());
+	}
+
+	[Fact]
+	public void UserDefFlipsActiveBitWithoutStoringIt ()
+	{
+		string page = Page ("ZZEventArgs", "USERDEF ACTIVE_BIT", "LOGON_ID", "u1", "VART_CODE", "C1", "VART_NAME01", "Colour");
+		Assert.Contains ("name=\"ACTIVE_BIT\" value=\"1\" checked", page);
+		Assert.Equal ("Colour", Value (page, "VART_NAME01"));
+		Assert.Equal (SEEDED, Rows ());
+	}
+
+	[Theory]
+	[InlineData ("ADDNEW", "", "C3", "LOGON_ID: must not be empty")]
+	[InlineData ("ADDNEW", "u1", "", "VART_CODE: must not be empty")]
+	[InlineData ("ADDNEW", "u1", "C2", "VART_CODE: exists already")]
+	[InlineData ("UPDATE", "u1", "C9", "ZNVARTBM: no record found")]
+	[InlineData ("DELETE", "u2", "C1", "ZNVARTBM: no record found")]
+	[InlineData ("USERDEF OTHER", "u1", "C1", "UDEF_CODE: is not an action")]
+	public void RefusalsShowTheirMessageAndStoreNothing (string cEvent, string cLogon, string cCode, string cMessage)
+	{
+		Assert.Contains ("<li>" + cMessage, Page ("ZZEventArgs", cEvent, "LOGON_ID", cLogon, "VART_CODE", cCode, "VART_NAME01", "X"));
+		Assert.Equal (SEEDED, Rows ());
 	}
 }
