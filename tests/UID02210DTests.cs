@@ -33,7 +33,7 @@ public class UID02210DTests
 		string build = AppDomain.CurrentDomain.BaseDirectory;
 		Directory.CreateDirectory (Path.Combine (_Site, "bin"));
 		Directory.CreateDirectory (Path.Combine (_Site, "App_Data"));
-		foreach (string dll in Directory.GetFiles (build, "*.dll"))
+		foreach (string dll in Directory.GetFiles (build, "UID02210D*.dll"))
 			File.Copy (dll, Path.Combine (_Site, "bin", Path.GetFileName (dll)));
 		File.Copy (Path.Combine (build, "web.config"), Path.Combine (_Site, "web.config"));
 		Sql (File.ReadAllText (Path.Combine (build, "ZNVARTBM.sql"))
