@@ -16,6 +16,7 @@ namespace Ixlelin.UserPanel
 	/// </summary>
 	public class UID02210DV
 	{
+		private static readonly String[] TEXT_FIELDS = {"LOGON_ID", "VART_CODE", "VART_VALUE", "VART_NAME01"};
 		private static readonly String[] EVENTS = {"RETRIEVE LOOKUP", "DEFAULT", "ADDNEW", "UPDATE", "DELETE", "USERDEF ACTIVE_BIT"};
 
 		public string DbName = "";
@@ -63,10 +64,8 @@ namespace Ixlelin.UserPanel
 
 		public void setValue ()
 		{
-			Entity.LOGON_ID = Field ("LOGON_ID");
-			Entity.VART_CODE = Field ("VART_CODE");
-			Entity.VART_VALUE = Field ("VART_VALUE");
-			Entity.VART_NAME01 = Field ("VART_NAME01");
+			foreach (string name in TEXT_FIELDS)
+				Entity[name] = Field (name);
 			Entity.ACTIVE_BIT = Field ("ACTIVE_BIT") != "";
 		}
 
@@ -79,7 +78,7 @@ namespace Ixlelin.UserPanel
 		public void Render (HtmlTextWriter objTextWriter)
 		{
 			objTextWriter.Write ("<!DOCTYPE html><html><head><title>UID02210D</title></head><body><form method=\"post\" action=\"UID02210D.aspx\">");
-			foreach (string name in new String[] {"LOGON_ID", "VART_CODE", "VART_VALUE", "VART_NAME01"})
+			foreach (string name in TEXT_FIELDS)
 				objTextWriter.Write ("<label>" + name + " " + Input ("text", name, (string) Entity[name]) + "</label><br/>");
 			objTextWriter.Write ("<label>ACTIVE_BIT <input type=\"checkbox\" name=\"ACTIVE_BIT\" value=\"1\"" + (Entity.ACTIVE_BIT ? " checked" : "") + "/></label><br/>");
 			objTextWriter.Write ("<label>Lookup " + Input ("text", "ZZLookup", ZZLookup) + "</label> <select name=\"ZZWebOption\">");
