@@ -296,8 +296,8 @@ lookup_columns +=";ZNVARTBM.LOGON_ID";lookup_columns +=";ZNVARTBM.VART_CODE";loo
 			{
 				// Handle the exception, any grave problems and we roll back.
 				ZZTrace.Error(ZFILE_NAME, Ex);
-				// Non-logistic errors are logged but not added to the view's exceptions, so the
-				// screen does not show them.
+				// Non-logistic errors are shown too, so a failed change does not look saved.
+				this._UID02210DV.Exceptions.Add (new LogisticException (ZFILE_NAME, Ex.Message, Ex.GetType ().Name));
 				try
 				{
 					this.Trans.RollBack ();

@@ -136,6 +136,8 @@ public class UID02210DTests
 		string page = Page ("ZZEventArgs", "UPDATE", "LOGON_ID", "u1", "VART_CODE", "C2", "VART_VALUE", "small", "VART_NAME01", "Width");
 		Assert.Equal ("Width", Value (page, "VART_NAME01"));
 		Assert.Equal ("u1C1redColour0 u1C2smallWidth0 u2A0redColour0", Rows ());
+		Sql ("CREATE TRIGGER FAILS BEFORE UPDATE ON ZNVARTBM BEGIN SELECT RAISE(ABORT, 'disk full'); END");
+		Assert.Contains ("<li>UID02210DC: ", Page ("ZZEventArgs", "UPDATE", "LOGON_ID", "u1", "VART_CODE", "C2", "VART_VALUE", "large"));
 	}
 
 	[Fact]
