@@ -324,7 +324,6 @@ lookup_columns +=";ZNVARTBM.LOGON_ID";lookup_columns +=";ZNVARTBM.VART_CODE";loo
 			// status and logon are read from it.
 			_UID02210DV.OnInit (objHttpContext);
 			base.DbName = this._UID02210DV.DbName;
-			base.DbName = this._UID02210DV.DbName;
 
 			base.ZZEventArgs = this._UID02210DV.ZZEventArgs;
 			base.ZZVIEW_STATUS_CODE = this._UID02210DV.ZZVIEW_STATUS_CODE;
