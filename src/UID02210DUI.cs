@@ -23,7 +23,7 @@ namespace Ixlelin.UserPanel
 		
 		private WebLookup objWebLookup = new WebLookup();
 		private WebOption objWebOption = new WebOption();
-		private WebCellsPanel oWebWxfPanel = new WebCellsPanel();
+		private WebCellsPanel oWebCellsPanel = new WebCellsPanel();
 		private ZZCaptions _Captions = new ZZCaptions();
 		
 		private UID02210DV _UID02210DV = new UID02210DV ();
@@ -94,7 +94,7 @@ lookup_columns +=";ZNVARTBM.LOGON_ID";lookup_columns +=";ZNVARTBM.VART_CODE";loo
 				_UID02210DV.ZZWebOption =_UID02210DV.ZZPanels["UID02210D", "column"];
 				_UID02210DV.ZZEventStage =_UID02210DV.ZZPanels["UID02210D", "stage"];
 				
-				oWebWxfPanel.VIEW_STATUS = _UID02210DV.ZZPanels.getVContexts("UID02210D", "view_status");
+				oWebCellsPanel.VIEW_STATUS = _UID02210DV.ZZPanels.getVContexts("UID02210D", "view_status");
 				en_UID02210D.LOGON_ID =_UID02210DV.ZZPanels["UID02210A", "XLOGON_ID"];
 			}
 			// Runs for every event code and overwrites any LOGON_ID set above, including the one
